@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class LobbyHouse : MonoBehaviour {
+	public ParticleSystem[] _particles;
+	private ParticleSystem.MainModule _module;
+
+	/// <summary>
+	/// 돼지집 데미지에 따른 그을림 변경
+	/// </summary>
+	/// <param name="size"></param>
+	public void SetParticleSize(float size) {
+		for (int i = 0; i < _particles.Length; i++) {
+			_module = _particles[i].main;
+			_module.startSize = new ParticleSystem.MinMaxCurve(size);
+		}
+	}
+}
