@@ -1,0 +1,7 @@
+using System;
+
+public static class EnumExtention {
+    public static int ToInt(this Enum value) {
+        return Convert.ToInt32(value);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
+    public static T Instance { get; private set; }
+
+    protected virtual void Awake() {
+        Instance = this as T;
+    }
+
+    protected virtual void OnDestroy() {
+        if (Instance == this)
+            Instance = null;
+    }
+}
