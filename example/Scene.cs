@@ -1,4 +1,5 @@
 // Building blocks for the scenes: objects under their parents, as a scene file holds them.
+using System;
 using UnityEngine;
 
 public static class Scene {
@@ -30,5 +31,38 @@ public static class Scene {
 
     public static string PathOf(Transform t) {
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    // the managers both scenes hold, in the order their Awakes need
+    public static GameObject Managers() {
+        GameObject managers = Obj("Managers");
+        managers.AddComponent<GameData>();
+        managers.AddComponent<FireBaseDatabaseManager>();
+        managers.AddComponent<GameManager>();
+        managers.AddComponent<MessageManager>();
+        managers.AddComponent<FireBaseAnalyticsManager>();
+        managers.AddComponent<AdjustManager>();
+        managers.AddComponent<AdsManager>();
+        managers.AddComponent<AdmobManager>();
+        SoundManager sound = managers.AddComponent<SoundManager>();
+        sound._defaultSource = managers.AddComponent<AudioSource>();
+        sound._bgmSource = managers.AddComponent<AudioSource>();
+        string[] clips = Enum.GetNames(typeof(AUDIOCLIP));
+        sound._clips = new AudioClip[clips.Length];
+        for (int i = 0; i < clips.Length; i++) sound._clips[i] = new AudioClip(clips[i].ToLowerInvariant(), 0.5f);
+        return managers;
+    }
+
+    // the UI both scenes hold: the message popup and the loading mark
+    public static GameObject UI() {
+        GameObject ui = Obj("UI");
+        MessagePopupManager message = Add<MessagePopupManager>("Message", ui.transform);
+        message._popup = Obj("Popup", message.transform, false);
+        message._message = Label("Text", message._popup.transform);
+        message._okBtn = Button("Ok", message._popup.transform, message.gameObject, "ClickOk").gameObject;
+        message._cancelBtn = Button("Cancel", message._popup.transform, message.gameObject, "ClickCancel").gameObject;
+        message._shopBtn = Button("Shop", message._popup.transform, message.gameObject, "ClickOk").gameObject;
+        GameObject loading = Obj("Loading", ui.transform, false);
+        return ui;
     }
 }

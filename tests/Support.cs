@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
 using Xunit;
 
 // the engine stand-in is one world: tests take turns
@@ -17,4 +19,26 @@ public static class Output {
         }
         return writer.ToString();
     }
+}
+
+public static class TestScene {
+    static readonly string _saves = Path.Combine(Path.GetTempPath(), "pig-tests-" + Environment.ProcessId);
+
+    [ModuleInitializer]
+    internal static void UseOwnSaves() {
+        Environment.SetEnvironmentVariable("FIREBASE_STANDIN_DIR", _saves);
+    }
+
+    // the lobby as the example loads it; a new player unless the last save is kept
+    public static void Lobby(bool keepSave = false) {
+        if (!keepSave && Directory.Exists(_saves)) Directory.Delete(_saves, true);
+        Host.Load(LobbyScene.Build());
+        Host.Frame();
+    }
+
+    public static void Run(params string[] commands) {
+        foreach (string command in commands) Program.Command(command.Split(' '));
+    }
+
+    public static GameObject Find(string path) => GameObject.Find(path);
 }

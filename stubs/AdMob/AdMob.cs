@@ -23,7 +23,7 @@ namespace GoogleMobileAds.Api {
 
     public class BannerView {
         readonly string _name;
-        bool _shown = true;
+        bool _shown;
 
         public BannerView(string adUnitId, AdSize size, AdPosition position) {
             _name = size + " " + position.ToString().ToLowerInvariant();

@@ -130,6 +130,8 @@ public struct QUEST_INFO
     public int _category;
     public bool _canRewarded;
     public bool _isComplete;
+    public int _count;
+    public int _maxCount;
 }
 
 public struct FACEBOOK_FRIEND_INFO

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// NGUI sends OnClick to the touched object; the button hands it on to its target with its parameter
+// NGUI sends OnClick to the touched object; the button hands it on to its target with its parameter,
+// unless it is off or GameManager holds the clicks
 public class UIButtonClick : MonoBehaviour {
     public GameObject _target;
     public string _functionName;
@@ -13,7 +14,7 @@ public class UIButtonClick : MonoBehaviour {
     }
 
     public void OnClick() {
-        if (!_isActive || null == _target)
+        if (!_isActive || null == _target || !SingletonMonoBehaviour<GameManager>.Instance._canClick)
             return;
         _target.SendMessage(_functionName, _param);
     }
