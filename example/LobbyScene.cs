@@ -14,12 +14,38 @@ public static class LobbyScene {
         exit._popup1 = ExitPopup("Popup1", exit);
         exit._popup2 = ExitPopup("Popup2", exit);
 
-        GameObject lobby = Scene.Obj("Lobby");
-        LobbyHouse house = Scene.Add<LobbyHouse>("House", lobby.transform);
-        house._particles = new ParticleSystem[2];
-        for (int i = 0; i < house._particles.Length; i++) house._particles[i] = Scene.Add<ParticleSystem>("Soot" + (i + 1), house.transform);
+        LobbyUIPosManager pos = Scene.Add<LobbyUIPosManager>("TopPos", ui.transform);
+        pos._top = Scene.Obj("Top", ui.transform).transform;
+        UIFreeCoin freeCoin = FreeCoin(ui.transform);
 
-        return new[] { managers, ui, lobby };
+        LobbyManager lobby = Scene.Add<LobbyManager>("Lobby");
+        lobby._coinLabel = Scene.Label("Coin", pos._top);
+        lobby._meatLabel = Scene.Label("Meat", pos._top);
+        lobby._heartLabel = Scene.Label("Heart", pos._top);
+        lobby._lobbyHouse = Scene.Add<LobbyHouse>("House", lobby.transform);
+        lobby._lobbyHouse._particles = new ParticleSystem[2];
+        for (int i = 0; i < 2; i++) lobby._lobbyHouse._particles[i] = Scene.Add<ParticleSystem>("Soot" + (i + 1), lobby._lobbyHouse.transform);
+        Scene.Button("FreeCoin", lobby.transform, freeCoin.gameObject, "Open");
+
+        return new[] { managers, ui, lobby.gameObject };
+    }
+
+    static UIFreeCoin FreeCoin(Transform ui) {
+        UIFreeCoin free = Scene.Add<UIFreeCoin>("FreeCoin", ui);
+        free._popup = Scene.Obj("Popup", free.transform, false);
+        free._freeCoin = Scene.Obj("Coin", free._popup.transform);
+        free._freeCoinBtn = Scene.Button("Btn", free._freeCoin.transform, free.gameObject, "ClickFreeCoin");
+        free._freeCoinLabel = Scene.Label("Time", free._freeCoin.transform);
+        free._freeCoinCountLabel = Scene.Label("Count", free._freeCoin.transform);
+        free._freeMeat = Scene.Obj("Meat", free._popup.transform);
+        free._freeMeatBtn = Scene.Button("Btn", free._freeMeat.transform, free.gameObject, "ClickFreeMeat");
+        free._freeMeatLabel = Scene.Label("Time", free._freeMeat.transform);
+        free._freeMeatCountlabel = Scene.Label("Count", free._freeMeat.transform);
+        free._coinDouble = Scene.Obj("Double", free._popup.transform, false);
+        free._freeDoubleBtn = Scene.Button("Btn", free._coinDouble.transform, free.gameObject, "ClickFreeCoinDouble");
+        free._freeCoinDoubleCountLabel = Scene.Label("Count", free._coinDouble.transform);
+        Scene.Button("Close", free._popup.transform, free.gameObject, "Close");
+        return free;
     }
 
     static GameObject ExitPopup(string name, UIExit exit) {

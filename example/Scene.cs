@@ -42,7 +42,9 @@ public static class Scene {
         managers.AddComponent<MessageManager>();
         managers.AddComponent<FireBaseAnalyticsManager>();
         managers.AddComponent<AdjustManager>();
-        managers.AddComponent<AdsManager>();
+        AdsManager ads = managers.AddComponent<AdsManager>();
+        ads._androidAppid = "standin-app";
+        ads._androidZoneid = "standin-zone";
         managers.AddComponent<AdmobManager>();
         SoundManager sound = managers.AddComponent<SoundManager>();
         sound._defaultSource = managers.AddComponent<AudioSource>();
