@@ -46,6 +46,7 @@ public static class Scene {
         ads._androidAppid = "standin-app";
         ads._androidZoneid = "standin-zone";
         managers.AddComponent<AdmobManager>();
+        managers.AddComponent<InappManager>();
         SoundManager sound = managers.AddComponent<SoundManager>();
         sound._defaultSource = managers.AddComponent<AudioSource>();
         sound._bgmSource = managers.AddComponent<AudioSource>();

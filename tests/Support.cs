@@ -32,6 +32,7 @@ public static class TestScene {
     // the lobby as the example loads it; a new player unless the last save is kept
     public static void Lobby(bool keepSave = false) {
         if (!keepSave && Directory.Exists(_saves)) Directory.Delete(_saves, true);
+        Host.Unload();
         Host.Load(LobbyScene.Build());
         Host.Frame();
     }

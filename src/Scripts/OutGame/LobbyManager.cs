@@ -70,4 +70,17 @@ public class LobbyManager : SingletonMonoBehaviour<LobbyManager> {
 		else
 			SingletonMonoBehaviour<UIFreeCoin>.Instance.SetFreeMeatReady();
 	}
+
+	public void ClickAddCoinNotEnough(bool value) {
+		SingletonMonoBehaviour<UIShop>.Instance.Open(SHOP_FOCUS_KIND.COIN);
+	}
+
+	public void ClickAddMeatNotEnough(bool value) {
+		SingletonMonoBehaviour<UIShop>.Instance.Open(SHOP_FOCUS_KIND.MEAT);
+	}
+
+	// param: the SHOP_FOCUS_KIND number
+	void ClickShop(string param) {
+		SingletonMonoBehaviour<UIShop>.Instance.Open((SHOP_FOCUS_KIND)Convert.ToInt32(param));
+	}
 }
