@@ -27,6 +27,7 @@ public static class LobbyScene {
         for (int i = 0; i < 2; i++) lobby._lobbyHouse._particles[i] = Scene.Add<ParticleSystem>("Soot" + (i + 1), lobby._lobbyHouse.transform);
         Scene.Button("FreeCoin", lobby.transform, freeCoin.gameObject, "Open");
         FacebookScene.Build(managers, ui.transform, lobby.transform);
+        ShopScene.Build(ui.transform, lobby.gameObject);
 
         return new[] { managers, ui, lobby.gameObject };
     }
