@@ -70,4 +70,8 @@ public class LobbyManager : SingletonMonoBehaviour<LobbyManager> {
 		else
 			SingletonMonoBehaviour<UIFreeCoin>.Instance.SetFreeMeatReady();
 	}
+
+	public void ClickAddCoinNotEnough(bool value) {}
+
+	public void ClickAddMeatNotEnough(bool value) {}
 }
