@@ -31,6 +31,7 @@ public static class TestScene {
 
     // the lobby as the example loads it; a new player unless the last save is kept
     public static void Lobby(bool keepSave = false) {
+        Host.Unload();   // the last scene ends before the next is built, or AddComponent would wake its parts unset
         if (!keepSave && Directory.Exists(_saves)) Directory.Delete(_saves, true);
         Host.Load(LobbyScene.Build());
         Host.Frame();
