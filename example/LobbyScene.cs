@@ -26,6 +26,7 @@ public static class LobbyScene {
         lobby._lobbyHouse._particles = new ParticleSystem[2];
         for (int i = 0; i < 2; i++) lobby._lobbyHouse._particles[i] = Scene.Add<ParticleSystem>("Soot" + (i + 1), lobby._lobbyHouse.transform);
         Scene.Button("FreeCoin", lobby.transform, freeCoin.gameObject, "Open");
+        DeckScene.Build(ui.transform, lobby);
 
         return new[] { managers, ui, lobby.gameObject };
     }

@@ -71,6 +71,14 @@ public class LobbyManager : SingletonMonoBehaviour<LobbyManager> {
 			SingletonMonoBehaviour<UIFreeCoin>.Instance.SetFreeMeatReady();
 	}
 
+	public void GoDeck(bool value) {
+		SingletonMonoBehaviour<UIDeck>.Instance.Init(FOCUS_KIND.EQUIPED, 0, TOP_INFO_REFRESH_KIND.ALL, true);
+	}
+
+	private void ClickDeck(string param) {
+		GoDeck(true);
+	}
+
 	public void ClickAddCoinNotEnough(bool value) {}
 
 	public void ClickAddMeatNotEnough(bool value) {}
