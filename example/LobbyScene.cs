@@ -28,6 +28,7 @@ public static class LobbyScene {
         Scene.Button("FreeCoin", lobby.transform, freeCoin.gameObject, "Open");
         FacebookScene.Build(managers, ui.transform, lobby.transform);
         ShopScene.Build(ui.transform, lobby.gameObject);
+        DeckScene.Build(ui.transform, lobby);
 
         return new[] { managers, ui, lobby.gameObject };
     }
