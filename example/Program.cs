@@ -7,6 +7,7 @@ public static class Program {
     public static int Main(string[] args) {
         string scene = args.Length > 0 ? args[0] : "lobby";
         if (scene == "lobby") Host.Load(LobbyScene.Build());
+        else if (scene == "stage") Host.Load(StageScene.Build());
         else {
             Console.Error.WriteLine("usage: dotnet run --project example -- lobby|stage");
             return 2;

@@ -21,7 +21,7 @@ public enum ADJUST_EVENT
 
 public enum BOSS_SKILL_TYPE { NONE, ICE, MEAT, HEAL, FIRE, MISTIC }
 
-public enum POOL_NAME { COIN, WOLF03, WOLF04, WOLF06, WOLF10 }
+public enum POOL_NAME { COIN, WOLF01, WOLF03, WOLF04, WOLF06, WOLF10 }
 
 // the store table's items from 0, then the packages
 public enum PURCHASE_KIND
