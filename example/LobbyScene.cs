@@ -29,6 +29,7 @@ public static class LobbyScene {
         FacebookScene.Build(managers, ui.transform, lobby.transform);
         ShopScene.Build(ui.transform, lobby.gameObject);
         DeckScene.Build(ui.transform, lobby);
+        TutorialScene.Lobby(ui.transform, lobby);
 
         return new[] { managers, ui, lobby.gameObject };
     }

@@ -42,6 +42,7 @@ public static class StageScene {
         stage._resultLabel = Scene.Label("Result", ingame._waveEndPanel.transform);
         stage._waveEndCoinPos = Scene.Obj("CoinPos", ingame._waveEndPanel.transform).transform;
         stage._waveWolves = new[] { POOL_NAME.WOLF01, POOL_NAME.WOLF03, POOL_NAME.WOLF01, POOL_NAME.WOLF04, POOL_NAME.WOLF06, POOL_NAME.WOLF10 };
+        TutorialScene.Stage(ui.transform, stage);
         stage._wolfPositions = new[] { new Vector3(-2f, 4f), new Vector3(0f, 5f), new Vector3(2f, 4f), new Vector3(-2f, 6f), new Vector3(2f, 6f), new Vector3(0f, 7f) };
 
         ObjectPool pool = Scene.Add<ObjectPool>("Pool");

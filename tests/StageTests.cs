@@ -7,16 +7,15 @@ public class StageTests {
     static BossSkillManager Skills => SingletonMonoBehaviour<BossSkillManager>.Instance;
     static PlayData Data => SingletonMonoBehaviour<GameManager>.Instance._playData;
 
-    // a new player (with soldier 2 in slot 1 if asked) goes from the lobby to the stage the example builds
+    // a new player past the tutorials (with soldier 2 in slot 1 if asked) goes from the lobby to the stage
     static void Load(bool soldier = false) {
         TestScene.Lobby();
         FireBaseDatabaseManager db = SingletonMonoBehaviour<FireBaseDatabaseManager>.Instance;
         if (soldier)
             db.SetSoldierIds("2," + db.SetPurchaseSoldier(2), 0);
+        Data._tutorials.AddRange(new[] { 3, 4 });
         SingletonMonoBehaviour<GameManager>.Instance.SavePlayInfo();
-        Host.Unload();
-        Host.Load(StageScene.Build());
-        Host.Frame();
+        TestScene.Stage();
     }
 
     static float Speed(Component unit) {

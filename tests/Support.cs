@@ -37,6 +37,13 @@ public static class TestScene {
         Host.Frame();
     }
 
+    // the stage as the example loads it, with the last save
+    public static void Stage() {
+        Host.Unload();
+        Host.Load(StageScene.Build());
+        Host.Frame();
+    }
+
     public static void Run(params string[] commands) {
         foreach (string command in commands) Program.Command(command.Split(' '));
     }

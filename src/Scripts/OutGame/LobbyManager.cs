@@ -8,6 +8,7 @@ public class LobbyManager : SingletonMonoBehaviour<LobbyManager> {
 	public UILabel _meatLabel;
 	public UILabel _heartLabel;
 	public LobbyHouse _lobbyHouse;
+	public Tutorial05 _tutorial05;
 
 	private IEnumerator _freeCoinProc;
 	private IEnumerator _freeMeatProc;
@@ -19,7 +20,10 @@ public class LobbyManager : SingletonMonoBehaviour<LobbyManager> {
 		CheckFreeMeatCharge();
 		SingletonMonoBehaviour<AdmobManager>.Instance.SetBanner(true);
 		SingletonMonoBehaviour<LobbyUIPosManager>.Instance.Init();
-		_lobbyHouse.SetParticleSize(SingletonMonoBehaviour<GameManager>.Instance._playData._houseDamage);
+		PlayData data = SingletonMonoBehaviour<GameManager>.Instance._playData;
+		_lobbyHouse.SetParticleSize(data._houseDamage);
+		if (data._tutorials.Contains(3) && data._tutorials.Contains(4) && !data._tutorials.Contains(5))
+			_tutorial05.StartCoroutine(_tutorial05.TutorialProc(5, SingletonMonoBehaviour<GameManager>.Instance.EndTutorial));
 	}
 
 	public void RefreshTopInfo() {

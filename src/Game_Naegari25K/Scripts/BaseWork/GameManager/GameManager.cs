@@ -67,6 +67,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
         return tier;
     }
 
+    // a tutorial ran: it does not run again
+    public void EndTutorial(int index) {
+        _playData._tutorials.Add(index);
+        SavePlayInfo();
+    }
+
     public void SetCanClick(bool value) {
         _canClick = value;
     }

@@ -19,12 +19,15 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
     public int _waveEndCoin = 50;
     public int _waveEndCoinCount = 5;
     public string _wolfWhitColor = "_FlashColor";
+    public Tutorial03 _tutorial03;
+    public Tutorial04 _tutorial04;
 
     public Dictionary<int, CWolf> _currentWolf { get; private set; } = new Dictionary<int, CWolf>();
     public int _remainCoinProc { get; set; }  // wolf coins still flying
     public bool _isEnd { get; private set; }
 
     private float _houseHp;
+    private CWolf _tutorialBoss;
     private int _stageCoin;
     private StringBuilder _sb = new StringBuilder();
 
@@ -40,7 +43,10 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
             }
         }
         _houseHp = _house.GetProperty._hp;
-        SingletonMonoBehaviour<TouchManager>.Instance.SetCanTouch(true);
+        // the first stage's tutorial turns the touch on at its end
+        SingletonMonoBehaviour<TouchManager>.Instance.SetCanTouch(data._tutorials.Contains(3));
+        if (!data._tutorials.Contains(3))
+            _tutorial03.StartCoroutine(_tutorial03.TutorialProc(3, SingletonMonoBehaviour<GameManager>.Instance.EndTutorial));
         StartCoroutine(WaveProc());
     }
 
@@ -51,6 +57,11 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
             CWolf wolf = (CWolf)pool.GetObject(_waveWolves[i]);
             _currentWolf.Add(i, wolf);
             wolf.InitWolf(i, _wolfPositions[i]);
+            if (wolf._isBoss && null == _tutorialBoss && !SingletonMonoBehaviour<GameManager>.Instance._playData._tutorials.Contains(4)) {
+                _tutorialBoss = wolf;
+                _tutorial04._tutorialBoss = wolf;
+                _tutorial04.StartCoroutine(_tutorial04.TutorialProc(4, EndTutorial04));
+            }
         }
         while (!_isEnd && (_currentWolf.Count > 0 || _remainCoinProc > 0))
             yield return null;
@@ -66,6 +77,12 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
         while (ui._remainEndCoin > 0)
             yield return null;
         Result(true);
+    }
+
+    // the boss the tutorial held goes on
+    private void EndTutorial04(int index) {
+        _tutorialBoss._isWaitForTutorial = false;
+        SingletonMonoBehaviour<GameManager>.Instance.EndTutorial(index);
     }
 
     public void HitHouse(float power) {
