@@ -45,7 +45,6 @@ namespace UnityEngine {
         }
         public static Color white => new Color(1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f);
-        public override string ToString() => string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a);
     }
 
     public static class Mathf {

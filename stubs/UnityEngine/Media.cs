@@ -101,7 +101,6 @@ namespace UnityEngine {
         public void SetColor(string propertyName, Color color) {
             _colors[propertyName] = color;
         }
-        public Color GetColor(string propertyName) => _colors.TryGetValue(propertyName, out Color c) ? c : Color.black;
     }
 
     public class Renderer : Component {

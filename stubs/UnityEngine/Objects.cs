@@ -18,11 +18,10 @@ namespace UnityEngine {
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject(string name = "GameObject", params Type[] components) {
+        public GameObject(string name = "GameObject") {
             this.name = name;
             transform = new Transform { _gameObject = this };
             _components.Add(transform);
-            foreach (Type t in components) AddComponent(t);
         }
 
         public bool activeSelf => _active;
