@@ -92,14 +92,15 @@ public class UIDeck : SingletonMonoBehaviour<UIDeck>
         TopRefresh(refresh);
     }
 
-    private string Table()
+    // the unit table of a category: the soldier slots share one
+    private static string Table(CURRENT_SELECT select)
     {
-        return _tables[Math.Min(_currentSelect.ToInt(), 3)];
+        return _tables[Math.Min(select.ToInt(), 3)];
     }
 
     private void AddUnits(Dictionary<int, int> own, int equipId)
     {
-        foreach (Hashtable row in SingletonMonoBehaviour<GameData>.Instance.GetGameData("select * from " + Table()))
+        foreach (Hashtable row in SingletonMonoBehaviour<GameData>.Instance.GetGameData("select * from " + Table(_currentSelect)))
         {
             int id = Convert.ToInt32(row["id"]);
             bool isOwned = own.ContainsKey(id);
@@ -155,7 +156,7 @@ public class UIDeck : SingletonMonoBehaviour<UIDeck>
         info._level = level;
         bool canUpgrade = false;
         _sb.Length = 0;
-        foreach (Hashtable lv in SingletonMonoBehaviour<GameData>.Instance.GetGameData(_sb.AppendFormat("select * from {0}level where id = {1}", Table(), info._id).ToString()))
+        foreach (Hashtable lv in SingletonMonoBehaviour<GameData>.Instance.GetGameData(_sb.AppendFormat("select * from {0}level where id = {1}", Table(_currentSelect), info._id).ToString()))
         {
             int rowLevel = Convert.ToInt32(lv["level"]);
             if (rowLevel == level)
@@ -214,7 +215,7 @@ public class UIDeck : SingletonMonoBehaviour<UIDeck>
             if (id == 0)
                 continue;
             _sb.Length = 0;
-            Hashtable row = SingletonMonoBehaviour<GameData>.Instance.GetGameData(_sb.AppendFormat("select * from {0} where id = {1}", _tables[Math.Min(i, 3)], id).ToString())[0];
+            Hashtable row = SingletonMonoBehaviour<GameData>.Instance.GetGameData(_sb.AppendFormat("select * from {0} where id = {1}", Table((CURRENT_SELECT)i), id).ToString())[0];
             _topPhoto[i].spriteName = row["spritename"].ToString();
             _sb.Length = 0;
             _topInfo[i].text = _sb.AppendFormat("{0} LV.{1}", SingletonMonoBehaviour<MessageManager>.Instance._language == LANGUAGE.KOR ? row["name"] : row["name_eng"], level).ToString();
