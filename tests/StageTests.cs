@@ -73,7 +73,7 @@ public class StageTests {
     }
 
     [Fact]
-    public void HealShowsThenHidesTheHudMeatEndsAfterFiveSecondsMisticDoublesMeat() {
+    public void HealMeatAndMisticShowTheirMarkUntilTheyEndMeatEndsAfterFiveSecondsMisticDoublesMeat() {
         Load();
         TestScene.Run("wait 2", "touch -2 4");
         GameObject spr = Stage._currentWolf[0]._hud._bossSkillSpr.gameObject;
@@ -82,11 +82,17 @@ public class StageTests {
         TestScene.Run("wait 1.6");
         Assert.False(spr.activeSelf);
         Skills.StartBossSkill(BOSS_SKILL_TYPE.MEAT);
-        TestScene.Run("wait 5.2", "touch -2 4");
+        Assert.True(spr.activeSelf);
+        Assert.Equal(Skills.GetBossSkillColor(BOSS_SKILL_TYPE.MEAT), Stage._currentWolf[0]._hud._bossSkillSpr.color);
+        TestScene.Run("wait 5.2");
+        Assert.False(spr.activeSelf);
+        TestScene.Run("touch -2 4");
         Assert.True(Stage._currentWolf.ContainsKey(0));
         TestScene.Run("touch -2 4");
         Assert.Equal(1, Data._meat);
         Skills.StartBossSkill(BOSS_SKILL_TYPE.MISTIC);
+        Assert.Equal(Skills.GetBossSkillColor(BOSS_SKILL_TYPE.MISTIC), Stage._currentWolf[2]._hud._bossSkillSpr.color);
+        Assert.True(Stage._currentWolf[2]._hud._bossSkillSpr.gameObject.activeSelf);
         TestScene.Run("touch 2 4", "touch 2 4");
         Assert.Equal(1 + 2, Data._meat);
     }

@@ -11,7 +11,7 @@ public class TutorialTests {
     }
 
     [Fact]
-    public void Tutorial03StopsTheFirstStageThenTutorial04HoldsTheBossUntilItsEnd() {
+    public void Tutorial03StopsTheFirstStageThenTutorial04HoldsTheBossAndTheStageUntilItsEnd() {
         TestScene.Lobby();
         TestScene.Stage();
         TestScene.Run("wait 3");
@@ -23,7 +23,8 @@ public class TutorialTests {
         TestScene.Run("wait 4.5");
         CWolf boss = Stage._currentWolf[1];
         Assert.True(boss._isWaitForTutorial);
-        TestScene.Run("wait 4");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.DoesNotContain("[house]", Output.Of(() => TestScene.Run("wait 4")));
         Assert.Equal(BOSS_SKILL_TYPE.NONE, SingletonMonoBehaviour<BossSkillManager>.Instance._currentType);
         TestScene.Run("click UI/Tutorial04/Bubble", "wait 1", "click UI/Tutorial04/Bubble", "wait 1", "click UI/Tutorial04/Bubble");
         Assert.False(boss._isWaitForTutorial);

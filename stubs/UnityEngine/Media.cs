@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine's animation, particles, materials, audio and textures: state only, no output but a printed sound.
+// Stand-in for the Unity engine's animation, particles, materials, audio and textures: state only, no output but a printed sound
+// and particles that print when they play, stop or change size.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine {
     public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
@@ -71,10 +73,16 @@ namespace UnityEngine {
 
         public void Play() {
             isPlaying = true;
+            Print("play");
         }
 
         public void Stop() {
             isPlaying = false;
+            Print("stop");
+        }
+
+        void Print(string what) {
+            Console.WriteLine("[particles] " + (transform.parent == null ? "" : transform.parent.name + "/") + name + " " + what);
         }
 
         public struct MinMaxCurve {
@@ -91,7 +99,10 @@ namespace UnityEngine {
             }
             public MinMaxCurve startSize {
                 get => _system._startSize;
-                set => _system._startSize = value;
+                set {
+                    _system._startSize = value;
+                    _system.Print("size " + value.constant.ToString("0.##", CultureInfo.InvariantCulture));
+                }
             }
         }
     }

@@ -43,6 +43,8 @@ public class CWolf : CObject {
 
 	private IEnumerator AttackProc() {
 		yield return new WaitForSeconds(_entranceTime);
+		if (_isWaitForTutorial)
+			SingletonMonoBehaviour<GameManager>.Instance.SetTimeScale(0f);
 		_isTutorialBossReady = true;
 		if (_isBoss)
 			StartCoroutine(SkillProc());
@@ -84,11 +86,20 @@ public class CWolf : CObject {
 
 	public void BossSkillMeat(float meat, bool isOn) {
 		_meatRate = meat;
+		SkillSpr(BOSS_SKILL_TYPE.MEAT, isOn);
 	}
 
 	public void BossSkillMistic(float meat, float power, bool isOn) {
 		_meatRate = meat;
 		_powerRate = power;
+		SkillSpr(BOSS_SKILL_TYPE.MISTIC, isOn);
+	}
+
+	private void SkillSpr(BOSS_SKILL_TYPE type, bool isOn) {
+		if (isOn)
+			_hud.OnBossSkillSpr(type);
+		else
+			_hud.OffBossSkillSpr();
 	}
 
 	public void BossSkillHeal() {
