@@ -83,4 +83,21 @@ public class FacebookTests {
         Assert.False(Play._heartRecieveTime.ContainsKey("1001"));
         Assert.True(Play._heartRecieveTime["1002"] > Now);
     }
+
+    [Fact]
+    public void UncheckingOneOfAFriendsTwoHeartsLeavesTheOtherChecked() {
+        TestScene.Lobby();
+        FacebookHost.AddAppRequest("1001", "heart", DateTime.UtcNow.AddHours(-3));
+        TestScene.Run("click Lobby/Facebook", "click UI/Facebook/Popup/Login/Login", "click " + List + "List/Row0/Check", "click " + List + "List/Row1/Check", "click " + List + "List/Row1/Check", "click " + List + "Ok");
+        Assert.Equal(1, Play._heart);
+        Assert.Equal("Minji", Rows());
+    }
+
+    [Fact]
+    public void TwoHeartsFromAFriendKeepTheLaterReceiveTimeWhicheverIsCheckedFirst() {
+        TestScene.Lobby();
+        FacebookHost.AddAppRequest("1001", "heart", DateTime.UtcNow.AddHours(-3));
+        TestScene.Run("click Lobby/Facebook", "click UI/Facebook/Popup/Login/Login", "click " + List + "List/Row0/Check", "click " + List + "List/Row1/Check", "click " + List + "Ok");
+        Assert.InRange(Play._heartRecieveTime["1001"] - Now, Day - 2 * TimeSpan.TicksPerHour, Day);
+    }
 }

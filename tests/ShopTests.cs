@@ -40,6 +40,14 @@ public class ShopTests {
     }
 
     [Fact]
+    public void TheSameSwipeAfterReopeningGetsTheSameTitle() {
+        TestScene.Lobby();
+        string swipe = "drag UI/Shop/Popup/Store/Packages -400 0";
+        TestScene.Run("click Lobby/Shop", "wait 1", swipe, "wait 1", "click UI/Shop/Popup/Close", "click Lobby/Shop", "wait 1", swipe, "wait 1");
+        Assert.Equal("Special package - Novice", Text("UI/Shop/Popup/Title"));
+    }
+
+    [Fact]
     public void PackagesAreLockedBelowTheirTierAndMarkedWhenBought() {
         TestScene.Lobby();
         Data._tier = 2;

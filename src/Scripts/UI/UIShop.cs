@@ -248,6 +248,7 @@ public class UIShop : SingletonMonoBehaviour<UIShop>
 
     public void OnSpringFinish()
     {        
+        _prePackageName = null;
         int index = 0;
         _sb.Length = 0;
 

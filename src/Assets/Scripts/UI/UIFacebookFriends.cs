@@ -367,7 +367,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 				switch (_currentTab)
 				{
 				case FACEBOOK_HEART_TAB.RECIEVE:
-					if (_checkId[i].Equals(info._id))
+					if (_requestId[i].Equals(info._requestId))
 					{
 						_checkId.RemoveAt(i);
 						_requestId.RemoveAt(i);

@@ -91,7 +91,7 @@ public class FaceBookManager : SingletonMonoBehaviour<FaceBookManager> {
         PlayData data = SingletonMonoBehaviour<GameManager>.Instance._playData;
         for (int i = 0; i < ids.Count; i++) {
             data._heart++;
-            data._heartRecieveTime[ids[i]] = times[i] + _sendTicks;
+            data._heartRecieveTime[ids[i]] = Math.Max(times[i] + _sendTicks, data._heartRecieveTime.TryGetValue(ids[i], out long time) ? time : 0);
             _recieveHeart.Remove(requestIds[i]);
             FB.API(requestIds[i], HttpMethod.DELETE, null);
         }
