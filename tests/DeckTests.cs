@@ -11,7 +11,7 @@ public class DeckTests {
     [Fact]
     public void BuyingAWeaponPaysOwnsEquipsItAndCountsIt() {
         TestScene.Lobby();
-        Data._coin = 250;
+        Data._coin = 450;
         string printed = Output.Of(() => TestScene.Run("click Lobby/Deck", Deck + "Top/Weapon", Deck + "Purchase", "click " + Row + "0/Purchase/Btn"));
         Assert.Equal(50, Data._coin);
         Assert.Equal(1, Data._ownWeaponId[2]);
@@ -33,7 +33,7 @@ public class DeckTests {
         TestScene.Run("click Lobby/Deck", Deck + "Top/Weapon", "click " + Row + "0/Upgrade/Btn");
         AssertShort("You need 5 more coins.");
         TestScene.Run("click UI/Message/Popup/Cancel", Deck + "Purchase", "click " + Row + "0/Purchase/Btn");
-        AssertShort("You need 185 more coins.");
+        AssertShort("You need 385 more coins.");
         TestScene.Run("click UI/Message/Popup/Cancel", Deck + "Top/Character", "click " + Row + "2/Purchase/Btn");
         AssertShort("You need 30 more meat.");
         Assert.Equal(15, Data._coin);
@@ -105,6 +105,16 @@ public class DeckTests {
         Assert.Equal(3, Data._soldierIds[0]._idx);
         Assert.Equal(4, Data._ownSoldierId[1].Count);
         Assert.Equal("Soldier 1 LV.1", Text("UI/Deck/Popup/Top/Soldier1/Info"));
+    }
+
+    [Fact]
+    public void DraggedToItsEndTheOwnedListShowsTheFourteenthCopyAndUpgradesIt() {
+        TestScene.Lobby();
+        Data._ownSoldierId[1] = new List<int>(new int[14]).ConvertAll(level => 1);
+        Data._coin = 1000;
+        TestScene.Run("click Lobby/Deck", Deck + "Top/Soldier1", "drag UI/Deck/Popup/Scroll 0 2000", "click " + Row + "11/Upgrade/Btn");
+        Assert.Equal(2, Data._ownSoldierId[1][13]);
+        Assert.Equal("LV.2", Text(Row + "11/Level/Text"));
     }
 
     [Fact]

@@ -2,12 +2,23 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// the rows are the child objects: row i shows item i, the rows past the count are hidden
+// the rows are the child objects, a window onto the list: Init fills row i with item i and hides the rows past
+// the count; as the scroll view's panel moves, the rows move with the items under them and are refilled
 public class CUIListView : MonoBehaviour {
     public Action<int, GameObject> OnUpdateItem;
     public Func<int> OnGetItemCount;
 
     private LinkedList<CListViewItem> _list = new LinkedList<CListViewItem>();
+    private float _top;
+    private float _height;   // the rows' spacing as laid out
+    private int _first;
+
+    void Awake() {
+        if (transform.childCount < 2)
+            return;
+        _top = transform.GetChild(0).localPosition.y;
+        _height = _top - transform.GetChild(1).localPosition.y;
+    }
 
     public void Init() {
         _list.Clear();
@@ -15,10 +26,26 @@ public class CUIListView : MonoBehaviour {
         for (int i = 0; i < transform.childCount; i++) {
             GameObject row = transform.GetChild(i).gameObject;
             row.SetActive(i < count);
-            if (i < count) {
-                OnUpdateItem(i, row);
-                _list.AddLast(new CListViewItem { m_Index = i, m_GameObject = row });
-            }
+            if (i < count)
+                _list.AddLast(new CListViewItem { m_GameObject = row });
+        }
+        _first = -1;
+        Update();
+    }
+
+    // the first item in view: the panel's scroll over the rows' spacing
+    void Update() {
+        UIPanel panel = transform.parent.GetComponent<UIPanel>();
+        int first = panel == null || _height <= 0f ? 0 : Math.Max(0, Math.Min((int)Math.Floor(-panel.clipOffset.y / _height), OnGetItemCount() - transform.childCount));
+        if (first == _first)
+            return;
+        _first = first;
+        int i = 0;
+        foreach (CListViewItem item in _list) {
+            item.m_Index = first + i++;
+            Vector3 pos = item.m_GameObject.transform.localPosition;
+            item.m_GameObject.transform.localPosition = new Vector3(pos.x, _top - item.m_Index * _height, pos.z);
+            OnUpdateItem(item.m_Index, item.m_GameObject);
         }
     }
 
