@@ -45,6 +45,31 @@ public class LobbyTests {
     }
 
     [Fact]
+    public void BackKeyAfterAnOfflineDoubleClosesTheMessageAloneThenOpensTheExitPopup() {
+        TestScene.Lobby();
+        TestScene.Run("click Lobby/FreeCoin", "click UI/FreeCoin/Popup/Coin/Btn", "click UI/Message/Popup/Ok", "offline", "click UI/FreeCoin/Popup/Double/Btn", "wait 1");
+        Assert.DoesNotContain("[ad]", Output.Of(() => TestScene.Run("key escape")));
+        Assert.Null(TestScene.Find("UI/Message/Popup"));
+        Assert.Null(TestScene.Find("UI/Exit/Popup2"));
+        TestScene.Run("key escape");
+        Assert.NotNull(TestScene.Find("UI/Exit/Popup2"));
+    }
+
+    [Fact]
+    public void OfflineLobbyHasNoVideoSoTheCoinComesWithoutTheDoubleAndOnlineUnityAdsPaysIt() {
+        TestScene.Lobby(offline: true);
+        TestScene.Run("click Lobby/FreeCoin");
+        Assert.Equal("No video is ready.", Text("UI/FreeCoin/Popup/Meat/Time"));
+        TestScene.Run("click UI/FreeCoin/Popup/Coin/Btn", "click UI/Message/Popup/Ok");
+        Assert.Equal(100, Data._coin);
+        Assert.Null(TestScene.Find("UI/FreeCoin/Popup"));
+        Data._freeCoinTime = 0;
+        TestScene.Run("online", "click Lobby/FreeCoin", "click UI/FreeCoin/Popup/Coin/Btn", "click UI/Message/Popup/Ok");
+        Assert.Contains("[ad] unity", Output.Of(() => TestScene.Run("click UI/FreeCoin/Popup/Double/Btn", "wait 1")));
+        Assert.Equal(400, Data._coin);
+    }
+
+    [Fact]
     public void ClaimedFreeCoinIsNotReadyAgainUntilItsTime() {
         TestScene.Lobby();
         TestScene.Run("click Lobby/FreeCoin", "click UI/FreeCoin/Popup/Coin/Btn", "click UI/Message/Popup/Ok", "click UI/FreeCoin/Popup/Close");

@@ -29,11 +29,12 @@ public static class TestScene {
         Environment.SetEnvironmentVariable("FIREBASE_STANDIN_DIR", _saves);
     }
 
-    // the lobby as the example loads it; a new player unless the last save is kept
-    public static void Lobby(bool keepSave = false) {
+    // the lobby as the example loads it; a new player unless the last save is kept; offline from the start if asked
+    public static void Lobby(bool keepSave = false, bool offline = false) {
         Host.Unload();   // the last scene ends before the next is built, or AddComponent would wake its parts unset
         if (!keepSave && Directory.Exists(_saves)) Directory.Delete(_saves, true);
         Host.Load(LobbyScene.Build());
+        if (offline) Application.internetReachability = NetworkReachability.NotReachable;
         Host.Frame();
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the AdColony SDK (AdColony): a requested ad is ready at once; shown, it prints and closes.
+// Stand-in for the AdColony SDK (AdColony): a requested ad is ready at once (offline the request fails); shown, it prints and closes.
 using System;
 using System.Collections.Generic;
 
@@ -47,7 +47,8 @@ namespace AdColony {
         }
 
         public static void RequestInterstitialAd(string zoneId, AdOptions options) {
-            OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId });
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable) OnRequestInterstitialFailed?.Invoke();
+            else OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId });
         }
 
         public static void ShowAd(InterstitialAd ad) {

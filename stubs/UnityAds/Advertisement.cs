@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): initialized at once; a shown video prints and finishes.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): initialized at once, not ready offline; a shown video prints and finishes.
 using System;
 
 namespace UnityEngine.Advertisements {
@@ -17,7 +17,7 @@ namespace UnityEngine.Advertisements {
             isInitialized = true;
         }
 
-        public static bool IsReady(string placementId) => isInitialized;
+        public static bool IsReady(string placementId) => isInitialized && Application.internetReachability != NetworkReachability.NotReachable;
 
         public static void Show(string placementId, ShowOptions options) {
             Console.WriteLine("[ad] unity " + placementId);

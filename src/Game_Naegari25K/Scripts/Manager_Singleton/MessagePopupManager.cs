@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// the message popup, and the stack of what the back key closes
+// the message popup (the back key closes it first), and the stack of the screens the back key closes
 public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager> {
     public GameObject _popup;
     public UILabel _message;
@@ -18,7 +18,10 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager> {
     private void Update() {
         if (!Input.GetKeyDown(KeyCode.Escape))
             return;
-        if (_closeFuncs.Count > 0) {
+        if (_popup.activeSelf) {
+            Close(_cancel, false);
+        }
+        else if (_closeFuncs.Count > 0) {
             Action<bool> func = _closeFuncs[_closeFuncs.Count - 1];
             _closeFuncs.RemoveAt(_closeFuncs.Count - 1);
             func(false);
@@ -29,8 +32,6 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager> {
     }
 
     public void PopupMessage(string msg, BUTTON_KIND kind, Action<bool> ok = null, Action<bool> cancel = null, Action<bool> close = null) {
-        if (_popup.activeSelf)
-            DeleteCloseFunc();
         _ok = ok;
         _cancel = cancel;
         _close = close;
@@ -39,7 +40,6 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager> {
         _cancelBtn.SetActive(kind != BUTTON_KIND.OK);
         _shopBtn.SetActive(kind == BUTTON_KIND.BUTTON_3);
         _popup.SetActive(true);
-        AddCloseFunc(CloseFunc);
     }
 
     public void AddCloseFunc(Action<bool> func) {
@@ -52,16 +52,10 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager> {
     }
 
     private void ClickOk(string param) {
-        DeleteCloseFunc();
         Close(_ok, true);
     }
 
     private void ClickCancel(string param) {
-        DeleteCloseFunc();
-        Close(_cancel, false);
-    }
-
-    private void CloseFunc(bool value) {
         Close(_cancel, false);
     }
 
