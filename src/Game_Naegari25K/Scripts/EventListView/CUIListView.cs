@@ -12,8 +12,10 @@ public class CUIListView : MonoBehaviour {
     private float _top;
     private float _height;   // the rows' spacing as laid out
     private int _first;
+    private UIPanel _panel;  // the scroll view's, if the list is in one
 
     void Awake() {
+        _panel = transform.parent.GetComponent<UIPanel>();
         if (transform.childCount < 2)
             return;
         _top = transform.GetChild(0).localPosition.y;
@@ -35,8 +37,7 @@ public class CUIListView : MonoBehaviour {
 
     // the first item in view: the panel's scroll over the rows' spacing
     void Update() {
-        UIPanel panel = transform.parent.GetComponent<UIPanel>();
-        int first = panel == null || _height <= 0f ? 0 : Math.Max(0, Math.Min((int)Math.Floor(-panel.clipOffset.y / _height), OnGetItemCount() - transform.childCount));
+        int first = _panel == null || _height <= 0f ? 0 : Math.Max(0, Math.Min((int)Math.Floor(-_panel.clipOffset.y / _height), OnGetItemCount() - transform.childCount));
         if (first == _first)
             return;
         _first = first;
