@@ -4,6 +4,8 @@ using System.Globalization;
 using UnityEngine;
 
 public static class Program {
+    const string Usage = "commands: click PATH, key escape, touch X Y, drag PATH DX DY, wait SECONDS, offline, online, show, quit";
+
     public static int Main(string[] args) {
         string scene = args.Length > 0 ? args[0] : "lobby";
         if (scene == "lobby") Host.Load(LobbyScene.Build());
@@ -17,7 +19,11 @@ public static class Program {
         while (!Host.quitRequested && (line = Console.ReadLine()) != null) {
             if (line.Trim() == "quit") break;
             Console.WriteLine("> " + line);
-            Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            try {
+                Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            } catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+                Console.WriteLine(e.Message + " " + Usage);
+            }
         }
         Host.Unload();
         return 0;
@@ -40,8 +46,11 @@ public static class Program {
                 break;
             case "drag":
                 GameObject view = GameObject.Find(words[1]);
-                view.SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])));
-                view.SendMessage("OnPress", false);
+                if (view == null) Console.WriteLine("no active object " + words[1]);
+                else {
+                    view.SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])));
+                    view.SendMessage("OnPress", false);
+                }
                 break;
             case "wait":
                 seconds = Number(words[1]);
@@ -56,7 +65,7 @@ public static class Program {
                 foreach (UILabel label in Host.Active<UILabel>()) Console.WriteLine(Scene.PathOf(label.transform) + ": " + label.text);
                 break;
             default:
-                Console.WriteLine("commands: click PATH, key escape, touch X Y, drag PATH DX DY, wait SECONDS, offline, online, show, quit");
+                Console.WriteLine(Usage);
                 break;
         }
         Host.Run(seconds);

@@ -13,6 +13,9 @@ public static class StageScene {
         ingame._coinPanel = Scene.Obj("CoinPanel", ingame.transform);
         ingame._waveEndPanel = Scene.Obj("WaveEnd", ingame.transform, false);
 
+        Camera camera = Scene.Add<Camera>("Main Camera");
+        camera.orthographicSize = 6f;
+        camera.transform.position = new Vector3(0f, 4.5f, -10f);
         GameObject position = Scene.Obj("ObjectPosition");
         Transform pigBase = Scene.Obj("PigBase", position.transform).transform;
         Animation homePos = Scene.Add<Animation>("HomePos", pigBase);
@@ -57,7 +60,7 @@ public static class StageScene {
         Wolves(pool.transform, POOL_NAME.WOLF06, 1, 50f, 15f, 40, 4);
         Wolves(pool.transform, POOL_NAME.WOLF10, 1, 60f, 20f, 50, 5);
 
-        return new[] { managers, ui, ingame.gameObject, position, stageObj, pool.gameObject };
+        return new[] { managers, ui, camera.gameObject, ingame.gameObject, position, stageObj, pool.gameObject };
     }
 
     // the pig or a soldier: an idle animation and its ice effect

@@ -46,6 +46,29 @@ public class BaseTests {
     }
 
     [Fact]
+    public void AnimationPlayedAgainRunsItsFullLengthAndTheNamedClipPlaysOnScaledTime() {
+        GameObject go = new GameObject("Finger");
+        Animation animation = go.AddComponent<Animation>();
+        animation.AddClip(new AnimationClip("FingerIn", 0.3f), "FingerIn");
+        animation.AddClip(new AnimationClip("FingerAlpha", 1f), "FingerAlpha");
+        AnimationExtention ani = go.AddComponent<AnimationExtention>();
+        Host.Load(go);
+        Time.timeScale = 0f;
+        ani.Play();
+        Host.Run(0.2f);
+        ani.Play();
+        Host.Run(0.2f);
+        Assert.True(ani._isPlaying);
+        Host.Run(0.2f);
+        Assert.False(ani._isPlaying);
+        Time.timeScale = 1f;
+        ani._isUseTimeScale = true;
+        ani.Play("FingerAlpha");
+        Host.Run(0.5f);
+        Assert.True(animation.isPlaying);
+    }
+
+    [Fact]
     public void AdjustManagerSendsTheEventsToken() {
         GameObject go = new GameObject("Managers");
         go.AddComponent<AdjustManager>();

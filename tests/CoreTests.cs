@@ -64,13 +64,16 @@ public class CoreTests {
     }
 
     [Fact]
-    public void ExitPopupWithoutBannersShowsThePlainPopup() {
+    public void ExitPopupWithoutBannersShowsThePlainPopupAndNoBannerComesBack() {
         TestScene.Lobby();
         Game._playData._isNoBanner = true;
+        Game.SavePlayInfo();
+        TestScene.Lobby(keepSave: true);
         string printed = Output.Of(() => TestScene.Run("key escape"));
         Assert.NotNull(TestScene.Find("UI/Exit/Popup1"));
         Assert.Null(TestScene.Find("UI/Exit/Popup2"));
         Assert.DoesNotContain("[banner]", printed);
+        Assert.DoesNotContain("[banner]", Output.Of(() => SingletonMonoBehaviour<AdmobManager>.Instance.SetRactangleBanner(false)));
     }
 
     [Fact]

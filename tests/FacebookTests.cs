@@ -46,6 +46,19 @@ public class FacebookTests {
     }
 
     [Fact]
+    public void PicturesThatCameInShowBesideAHeartFromAFriendWithNoPictureYet() {
+        TestScene.Lobby();
+        TestScene.Run("click Lobby/Facebook", "click UI/Facebook/Popup/Login/Login");
+        FacebookHost.AddFriend("1003", "Sora", null);
+        FacebookHost.AddAppRequest("1003", "heart", DateTime.UtcNow);
+        TestScene.Run("click " + List + "Tab1", "click " + List + "Tab0");
+        Assert.Equal("Minji,Sora", Rows());
+        SingletonMonoBehaviour<UIFacebookFriends>.Instance.CompletePictureDownload();
+        Assert.Equal("minji.jpg", TestScene.Find(List + "List/Row0/Picture").GetComponent<UITexture>().mainTexture.name);
+        Assert.Null(TestScene.Find(List + "List/Row1/Picture").GetComponent<UITexture>().mainTexture);
+    }
+
+    [Fact]
     public void AskAndSendTabsListFriendsWhoseStampedTimesHavePassed() {
         TestScene.Lobby();
         FacebookHost.AddFriend("1003", "Sora", null);

@@ -45,6 +45,8 @@ public class ShopTests {
         string swipe = "drag UI/Shop/Popup/Store/Packages -400 0";
         TestScene.Run("click Lobby/Shop", "wait 1", swipe, "wait 1", "click UI/Shop/Popup/Close", "click Lobby/Shop", "wait 1", swipe, "wait 1");
         Assert.Equal("Special package - Novice", Text("UI/Shop/Popup/Title"));
+        TestScene.Run("click UI/Shop/Popup/Close");
+        Assert.Contains("no active object", Output.Of(() => TestScene.Run(swipe)));
     }
 
     [Fact]

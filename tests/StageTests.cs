@@ -106,6 +106,12 @@ public class StageTests {
         TestScene.Run("wait 1");
         Assert.Equal(0, Stage._remainCoinProc);
         Assert.Equal("10", Stage._coinLabel.text);
+        SingletonMonoBehaviour<IngameUIManager>.Instance._waveEndPanel.SetActive(true);
+        SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.COIN).InitCoin(Stage._waveEndCoinPos, true, 5);
+        Assert.Equal(1, Stage._remainCoinProc);
+        TestScene.Run("wait 1");
+        Assert.Equal(0, Stage._remainCoinProc);
+        Assert.Equal("15", Stage._coinLabel.text);
     }
 
     [Fact]

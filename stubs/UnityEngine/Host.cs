@@ -67,9 +67,11 @@ namespace UnityEngine {
             Input._key = key;
         }
 
+        // a tap at world x,y: the input holds its screen pixels, through the main camera
         public static void Touch(float x, float y) {
             Input._mouseDown = true;
-            Input.mousePosition = new Vector3(x, y, 0f);
+            Camera camera = Camera.main;
+            Input.mousePosition = camera == null ? new Vector3(x, y, 0f) : camera.WorldToScreenPoint(new Vector3(x, y, 0f));
         }
 
         // every enabled component of type T in the active scene, in hierarchy order

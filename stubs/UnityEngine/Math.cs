@@ -6,6 +6,8 @@ namespace UnityEngine {
             this.x = x;
             this.y = y;
         }
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+        public static float Distance(Vector2 a, Vector2 b) => (float)System.Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
     }
 
     public struct Vector3 {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's animation, particles, materials, audio and textures: state only, no output but a printed sound
+// Stand-in for the Unity engine's animation, particles, materials, camera, audio and textures: state only, no output but a printed sound
 // and particles that print when they play, stop or change size.
 using System;
 using System.Collections.Generic;
@@ -116,6 +116,31 @@ namespace UnityEngine {
 
     public class Renderer : Component {
         public Material material { get; set; } = new Material();
+    }
+
+    // an orthographic camera: the screen's pixels onto the world around its position
+    public class Camera : Behaviour {
+        public float orthographicSize { get; set; } = 5f;
+
+        // the first enabled camera of the scene (tags are not kept)
+        public static Camera main {
+            get {
+                List<Camera> cameras = Host.Active<Camera>();
+                return cameras.Count > 0 ? cameras[0] : null;
+            }
+        }
+
+        float Unit => 2f * orthographicSize / Screen.height;
+
+        public Vector3 ScreenToWorldPoint(Vector3 p) {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * Unit, c.y + (p.y - Screen.height / 2f) * Unit, c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 w) {
+            Vector3 c = transform.position;
+            return new Vector3((w.x - c.x) / Unit + Screen.width / 2f, (w.y - c.y) / Unit + Screen.height / 2f, w.z - c.z);
+        }
     }
 
     public class AudioClip : Object {

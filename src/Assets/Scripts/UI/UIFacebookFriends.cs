@@ -409,11 +409,16 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 		if (!_popup.activeSelf)
 			return;
 		
+		Dictionary<string, FACEBOOK_PICTURE_DATA>	pictureData	= SingletonMonoBehaviour<FaceBookManager>.Instance._friendsPictureData;
+		FACEBOOK_PICTURE_DATA			picture;
 		for (int i=0; i<_heartFriendsInfo.Count; i++)
 		{
 			FACEBOOK_FREIND	temp	= _heartFriendsInfo[i];
+			if (!pictureData.TryGetValue(temp._id, out picture) || !picture._isPictureLoaded)
+				continue;
 			temp._isGetTexture		= true;
-			temp._textrue			= SingletonMonoBehaviour<FaceBookManager>.Instance._friendsPictureData[temp._id]._picture;
+			temp._textrue			= picture._picture;
+			_heartFriendsInfo[i]	= temp;
 		}
 		
 		LinkedList<CListViewItem>	list	= _listView.GetList();
@@ -423,7 +428,8 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 		{
 			CListViewItem	temp	= iter.Current;
 			FacebookFriendItem	item	= temp.m_GameObject.GetComponent<global::FacebookFriendItem>();
-			item.RefreshPicture (SingletonMonoBehaviour<FaceBookManager>.Instance._friendsPictureData[item.GetID]._picture);
+			if (pictureData.TryGetValue(item.GetID, out picture))
+				item.RefreshPicture (picture._picture);
 		}
 	}
 	

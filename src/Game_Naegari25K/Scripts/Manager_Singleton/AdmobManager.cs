@@ -97,7 +97,7 @@ public class AdmobManager : SingletonMonoBehaviour<AdmobManager> {
         }
         else {
             _ractangleBannverViewTop.Hide();
-            _bannerView.Show();
+            SetBanner(true);
         }
     }
 

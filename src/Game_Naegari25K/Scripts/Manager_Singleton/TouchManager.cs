@@ -18,8 +18,9 @@ public class TouchManager : SingletonMonoBehaviour<TouchManager> {
             return;
         _nextTouchTime = Time.time + _touchDelay / _bossIceSkillSpeed;
         StageManager stage = SingletonMonoBehaviour<StageManager>.Instance;
+        Vector3 touch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         foreach (CWolf wolf in stage._currentWolf.Values) {
-            if (Vector3.Distance(wolf._transform.position, Input.mousePosition) <= _touchRadius) {
+            if (Vector2.Distance(wolf._transform.position, touch) <= _touchRadius) {
                 wolf.Damage(stage._player._atk);
                 return;
             }

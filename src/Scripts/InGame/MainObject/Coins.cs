@@ -30,6 +30,8 @@ public class Coin : CObject {
 		_fakeCoin = fakeCoin;
 		_transform.parent = parent;
 		if (_isWolf) {
+			SingletonMonoBehaviour<StageManager>.Instance._remainCoinProc++;
+			_coinValue = fakeCoin;
 			_width = 44;
 			_height = 44;
 			_speed = 0.6f;
@@ -55,6 +57,7 @@ public class Coin : CObject {
 			_height = 44;
 			_speed = 0.6f;
 		} else {
+			_fakeCoin = coinValue;
 			_width = 54;
 			_height = 62;
 			_speed = 0.4f;

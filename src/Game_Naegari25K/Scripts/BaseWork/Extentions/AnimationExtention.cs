@@ -25,6 +25,8 @@ public class AnimationExtention : MonoBehaviour {
     }
 
     public void Play() {
+        if (null != _playProc)
+            StopCoroutine(_playProc);
         _speed = 1f;
         _playProc = PlayAnimation();
         StartCoroutine(_playProc);
@@ -45,6 +47,8 @@ public class AnimationExtention : MonoBehaviour {
 
     public void Play(string clip) {
         _clipname = clip;
+        if (null != _playProc)
+            StopCoroutine(_playProc);
         _speed = 1f;
         _playProc = PlayAnimation();
         StartCoroutine(_playProc);
@@ -73,7 +77,7 @@ public class AnimationExtention : MonoBehaviour {
                 _animation.Sample();
 
                 if (_progressTime >= _currState.length) {
-                    if (_currState.wrapMode != WrapMode.PingPong) {
+                    if (_currState.wrapMode != WrapMode.PingPong && _currState.wrapMode != WrapMode.Loop) {
                         _isPlaying = false;
                     }
                     else {
@@ -85,7 +89,7 @@ public class AnimationExtention : MonoBehaviour {
             yield return null;
         }
         else {
-            _animation.Play();
+            _animation.Play(_clipname);
         }
         _speed = 1f;
         _playProc = null;
