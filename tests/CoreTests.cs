@@ -73,7 +73,7 @@ public class CoreTests {
         Assert.NotNull(TestScene.Find("UI/Exit/Popup1"));
         Assert.Null(TestScene.Find("UI/Exit/Popup2"));
         Assert.DoesNotContain("[banner]", printed);
-        Assert.DoesNotContain("[banner]", Output.Of(() => SingletonMonoBehaviour<AdmobManager>.Instance.SetRactangleBanner(false)));
+        Assert.DoesNotContain("[banner]", Output.Of(() => SingletonMonoBehaviour<AdmobManager>.Instance.SetRectangleBanner(false)));
     }
 
     [Fact]

@@ -149,7 +149,7 @@ public struct FACEBOOK_FREIND
     public int _index;
     public bool _isCheck;
     public bool _isGetTexture;
-    public Texture _textrue;
+    public Texture _texture;
 }
 
 public struct FACEBOOK_PICTURE_DATA

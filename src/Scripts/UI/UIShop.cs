@@ -164,11 +164,11 @@ public class UIShop : SingletonMonoBehaviour<UIShop>
                 PRESENT_INFO item = (PRESENT_INFO)enumerator.Current;
                 if (_info[i]._id.Equals(item._storeId))
                 {
-                    PRODUCT_INFO ite = _info[i];
-                    ite._presentCount = item._count + item._addCount;
-                    ite._purchaseKind = (PURCHASE_KIND)item._index;
+                    PRODUCT_INFO product = _info[i];
+                    product._presentCount = item._count + item._addCount;
+                    product._purchaseKind = (PURCHASE_KIND)item._index;
 
-                    _info[i] = ite;
+                    _info[i] = product;
                     break;
                 }
             }
@@ -331,11 +331,11 @@ public class UIShop : SingletonMonoBehaviour<UIShop>
 
     private void SetPackageInfo(int lockTier, PACKAGE_INFO info, string language)
     {
-        bool isLocakedPackage = false;
+        bool isLockedPackage = false;
 
         if (lockTier > SingletonMonoBehaviour<GameManager>.Instance._playData._tier)
         {
-            isLocakedPackage = true;
+            isLockedPackage = true;
         }
 
         int index = 0;
@@ -357,11 +357,11 @@ public class UIShop : SingletonMonoBehaviour<UIShop>
                 break;
         }
 
-        _packageBtn[index].SetActive(!isLocakedPackage);
-        _packagePrice[index].enabled = !isLocakedPackage;
-        _lockObj[index].SetActive(isLocakedPackage);
+        _packageBtn[index].SetActive(!isLockedPackage);
+        _packagePrice[index].enabled = !isLockedPackage;
+        _lockObj[index].SetActive(isLockedPackage);
 
-        if (isLocakedPackage)
+        if (isLockedPackage)
         {
             _sb.Length = 0;
             _lockTier[index].text = _sb.AppendFormat(SingletonMonoBehaviour<MessageManager>.Instance.GetMessage(83), info._unlockTier).ToString();
@@ -406,7 +406,7 @@ public class UIShop : SingletonMonoBehaviour<UIShop>
         return 0;
     }
 
-    public PACKAGE_INFO? GetPackageIinfo(PURCHASE_KIND kind)
+    public PACKAGE_INFO? GetPackageInfo(PURCHASE_KIND kind)
     {
         if (_packageInfo.ContainsKey(kind))
         {

@@ -22,7 +22,7 @@ public class FacebookFriendItem : MonoBehaviour
 		_info				= info;
 		_nameLabel.text		= info._name;
 		_checkObj.SetActive (info._isCheck);
-		RefreshPicture (info._isGetTexture ? info._textrue : null);
+		RefreshPicture (info._isGetTexture ? info._texture : null);
 	}
 
 	public void RefreshPicture(Texture texture)

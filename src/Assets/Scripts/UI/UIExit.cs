@@ -31,7 +31,7 @@ public class UIExit : SingletonMonoBehaviour<UIExit>
 		else
 		{
 			_popup2.SetActive(true);
-			SingletonMonoBehaviour<AdmobManager>.Instance.SetRactangleBanner(true);
+			SingletonMonoBehaviour<AdmobManager>.Instance.SetRectangleBanner(true);
 		}
 
 		SingletonMonoBehaviour<MessagePopupManager>.Instance.AddCloseFunc(CloseFunc);
@@ -64,7 +64,7 @@ public class UIExit : SingletonMonoBehaviour<UIExit>
 		else
 		{
 			_popup2.SetActive(false);
-			SingletonMonoBehaviour<AdmobManager>.Instance.SetRactangleBanner(false);
+			SingletonMonoBehaviour<AdmobManager>.Instance.SetRectangleBanner(false);
 		}
 	}
 
@@ -79,7 +79,7 @@ public class UIExit : SingletonMonoBehaviour<UIExit>
 		else
 		{
 			_popup2.SetActive(false);
-			SingletonMonoBehaviour<AdmobManager>.Instance.SetRactangleBanner(false);
+			SingletonMonoBehaviour<AdmobManager>.Instance.SetRectangleBanner(false);
 		}
 	}
 	

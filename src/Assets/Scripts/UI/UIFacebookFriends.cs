@@ -198,7 +198,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 						if (pictureTemp._isPictureLoaded)
 						{
 							info._isGetTexture		= true;
-							info._textrue			= pictureTemp._picture;
+							info._texture			= pictureTemp._picture;
 						}
 					}
 					
@@ -270,7 +270,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 							if (pictureTemp._isPictureLoaded)
 							{
 								info._isGetTexture		= true;
-								info._textrue			= pictureTemp._picture;
+								info._texture			= pictureTemp._picture;
 							}
 						}
 						
@@ -323,7 +323,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 							if (pictureTemp._isPictureLoaded)
 							{
 								info._isGetTexture		= true;
-								info._textrue			= pictureTemp._picture;
+								info._texture			= pictureTemp._picture;
 							}
 						}
 						
@@ -417,7 +417,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 			if (!pictureData.TryGetValue(temp._id, out picture) || !picture._isPictureLoaded)
 				continue;
 			temp._isGetTexture		= true;
-			temp._textrue			= picture._picture;
+			temp._texture			= picture._picture;
 			_heartFriendsInfo[i]	= temp;
 		}
 		

@@ -10,8 +10,8 @@ public class AdmobManager : SingletonMonoBehaviour<AdmobManager> {
     public string _iosfullBannerId = "YOUR_IOS_INTERSTITIAL_AD_UNIT_ID";
 
     private BannerView _bannerView;
-    private BannerView _ractangleBannverView;
-    private BannerView _ractangleBannverViewTop;
+    private BannerView _rectangleBannerView;
+    private BannerView _rectangleBannerViewTop;
     private InterstitialAd _interstitial;
     private string _bannerID;
     private string _fullBannerId;
@@ -33,17 +33,17 @@ public class AdmobManager : SingletonMonoBehaviour<AdmobManager> {
         else {
             _bannerView = new BannerView(_bannerID, AdSize.Banner, AdPosition.Top);
         }
-        _ractangleBannverView = new BannerView(_bannerID, AdSize.MediumRectangle, AdPosition.Bottom);
-        _ractangleBannverViewTop = new BannerView(_bannerID, AdSize.MediumRectangle, AdPosition.Top);
+        _rectangleBannerView = new BannerView(_bannerID, AdSize.MediumRectangle, AdPosition.Bottom);
+        _rectangleBannerViewTop = new BannerView(_bannerID, AdSize.MediumRectangle, AdPosition.Top);
         AdRequest.Builder builder = new AdRequest.Builder();
         AdRequest request = builder.Build();
         _interstitial.LoadAd(request);
         _bannerView.LoadAd(request);
-        _ractangleBannverView.LoadAd(request);
-        _ractangleBannverViewTop.LoadAd(request);
+        _rectangleBannerView.LoadAd(request);
+        _rectangleBannerViewTop.LoadAd(request);
         _bannerView.Hide();
-        _ractangleBannverView.Hide();
-        _ractangleBannverViewTop.Hide();
+        _rectangleBannerView.Hide();
+        _rectangleBannerViewTop.Hide();
         _isInit = true;
     }
 
@@ -81,22 +81,22 @@ public class AdmobManager : SingletonMonoBehaviour<AdmobManager> {
         }
     }
 
-    public void SetResultRactangleBanner(bool isShow) {
+    public void SetResultRectangleBanner(bool isShow) {
         if (isShow && !SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner) {
-            _ractangleBannverView.Show();
+            _rectangleBannerView.Show();
         }
         else {
-            _ractangleBannverView.Hide();
+            _rectangleBannerView.Hide();
         }
     }
 
-    public void SetRactangleBanner(bool isShow) {
+    public void SetRectangleBanner(bool isShow) {
         if (isShow) {
-            _ractangleBannverViewTop.Show();
+            _rectangleBannerViewTop.Show();
             _bannerView.Hide();
         }
         else {
-            _ractangleBannverViewTop.Hide();
+            _rectangleBannerViewTop.Hide();
             SetBanner(true);
         }
     }

@@ -14,7 +14,7 @@ public class InappManager : SingletonMonoBehaviour<InappManager> {
 
     public void InappPurchase(PURCHASE_KIND kind) {
         UIShop shop = SingletonMonoBehaviour<UIShop>.Instance;
-        PACKAGE_INFO? package = shop.GetPackageIinfo(kind);
+        PACKAGE_INFO? package = shop.GetPackageInfo(kind);
         PRODUCT_INFO product = shop._info.Find(p => p._purchaseKind == kind);
         string storeId = package.HasValue ? package.Value._storeId : product._id;
 

@@ -124,7 +124,7 @@ public class Coin : CObject {
 		if (_isWolf) {
 			_transform.parent = null;
 			SingletonMonoBehaviour<StageManager>.Instance._remainCoinProc--;
-			SingletonMonoBehaviour<StageManager>.Instance.IterimResultCoin(_coinValue, _isWolf);
+			SingletonMonoBehaviour<StageManager>.Instance.InterimResultCoin(_coinValue, _isWolf);
 		} else {
 			SingletonMonoBehaviour<StageManager>.Instance.SetCoinFake(_fakeCoin);
 		}

@@ -98,13 +98,13 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
         Result(false);
     }
 
-    public void IterimResultCoin(int value, bool isWolf) {
+    public void InterimResultCoin(int value, bool isWolf) {
         _stageCoin += value;
         _coinLabel.text = _stageCoin.ToString();
     }
 
     public void SetCoinFake(int value) {
-        IterimResultCoin(value, false);
+        InterimResultCoin(value, false);
     }
 
     // the stage's coins and the house's damage are saved
@@ -120,6 +120,6 @@ public class StageManager : SingletonMonoBehaviour<StageManager> {
         _sb.Length = 0;
         _resultLabel.text = _sb.AppendFormat("{0}: coin +{1}, house damage {2:0%}", isClear ? "Wave clear" : "House down", _stageCoin, game._playData._houseDamage).ToString();
         Debug.Log("[stage] " + _resultLabel.text);
-        SingletonMonoBehaviour<AdmobManager>.Instance.SetResultRactangleBanner(true);
+        SingletonMonoBehaviour<AdmobManager>.Instance.SetResultRectangleBanner(true);
     }
 }
