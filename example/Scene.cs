@@ -66,7 +66,7 @@ public static class Scene {
         message._okBtn = Button("Ok", message._popup.transform, message.gameObject, "ClickOk").gameObject;
         message._cancelBtn = Button("Cancel", message._popup.transform, message.gameObject, "ClickCancel").gameObject;
         message._shopBtn = Button("Shop", message._popup.transform, message.gameObject, "ClickOk").gameObject;
-        GameObject loading = Obj("Loading", ui.transform, false);
+        Obj("Loading", ui.transform, false);
         return ui;
     }
 }

@@ -427,7 +427,7 @@ public class UIFacebookFriends : SingletonMonoBehaviour<UIFacebookFriends> {
 		while (iter.MoveNext())
 		{
 			CListViewItem	temp	= iter.Current;
-			FacebookFriendItem	item	= temp.m_GameObject.GetComponent<global::FacebookFriendItem>();
+			FacebookFriendItem	item	= temp.m_GameObject.GetComponent<FacebookFriendItem>();
 			if (pictureData.TryGetValue(item.GetID, out picture))
 				item.RefreshPicture (picture._picture);
 		}

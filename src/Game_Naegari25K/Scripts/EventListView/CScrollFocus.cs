@@ -25,15 +25,11 @@ public class CScrollFocus {
     }
 
     public void SetFocus(float position) {
-        Vector3 _MoveOffset;
-        _MoveOffset = new Vector3();
+        Vector3 _MoveOffset = new Vector3();
 
         Vector4 _Clip = m_Panel.finalClipRegion;
 
-        float _PanelSize = 0f;
         if (m_bHorizontal) {
-            _PanelSize = _Clip.z;
-
             float _Bound = m_InitBound + (position);
             float ContentPanelMax = m_InitBound +(_Clip.z * 0.5f);
 
@@ -42,8 +38,6 @@ public class CScrollFocus {
             _MoveOffset.x = _Bound - _Clip.x;
         }
         else {
-            _PanelSize = _Clip.w;
-
             float _Bound = m_InitBound - position;
             float ContentPanelMax = m_InitBound - (_Clip.w * 0.5f);
 

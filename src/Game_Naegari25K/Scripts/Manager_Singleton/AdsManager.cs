@@ -79,7 +79,6 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager> {
     private void RequestAdcolony() {
         AdOptions adOptions = new AdOptions();
         adOptions.ShowPostPopup = true;
-        adOptions.ShowPostPopup = true;
         Ads.RequestInterstitialAd(_adcolonyZoneId, adOptions);
     }
 
@@ -131,8 +130,7 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager> {
 
     public bool ShowAds(Action<bool> action) {
         _action = action;
-        NetworkReachability targetAccess = Application.internetReachability;
-        if (targetAccess == NetworkReachability.NotReachable) {
+        if (Application.internetReachability == NetworkReachability.NotReachable) {
             SingletonMonoBehaviour<MessagePopupManager>.Instance.PopupMessage(
             SingletonMonoBehaviour<MessageManager>.Instance.GetMessage(2),
             BUTTON_KIND.OK,

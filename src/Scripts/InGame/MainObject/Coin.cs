@@ -87,7 +87,6 @@ public class Coin : CObject {
 		_midPos = _startPos;
 		_midPos.x += Random.Range(0, 2) == 0 ? Random.Range(-1.2f, -0.8f) : Random.Range(0.8f, 1.2f);
 		_midPos.y += Random.Range(-1f, -2f);
-		fs = 0.0f;
 		while (fs < 1f) {
 			fs += Time.unscaledDeltaTime * _speed;
 			_tempPos = Vector3.Lerp(_startPos, _midPos, fs);
@@ -108,7 +107,6 @@ public class Coin : CObject {
 		_midPos = _startPos;
 		_midPos.x += Random.Range(0, 2) == 0 ? Random.Range(-0.1f, -0.2f) : Random.Range(0.1f, 0.2f);
 		_midPos.y += Random.Range(-0.8f, -1.5f);
-		fs = 0.0f;
 		while (fs < 1f) {
 			fs += Time.deltaTime * _speed;
 			_tempPos = Vector3.Lerp(_startPos, _midPos, fs);

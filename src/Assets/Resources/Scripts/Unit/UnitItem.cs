@@ -97,7 +97,7 @@ public class UnitItem : MonoBehaviour
 		//레벨
 		_sb.Length = 0;
 		_level.text = _sb.AppendFormat("LV.{0}", _info._level).ToString();
-		_levelSlider.value = (float)_info._level / 10f;
+		_levelSlider.value = _info._level / 10f;
 		//버튼
 		switch (_info._btnType)
 		{

@@ -63,8 +63,7 @@ public class BossSkillManager : SingletonMonoBehaviour<BossSkillManager> {
         if (SingletonMonoBehaviour<StageManager>.Instance._isInvincible)
             yield break;
         _bossIce = 0.5f;
-        int count = 0;
-        count = SingletonMonoBehaviour<StageManager>.Instance._soldiers.Length;
+        int count = SingletonMonoBehaviour<StageManager>.Instance._soldiers.Length;
         for (int i = 0; i < count; i++) {
             if (null != SingletonMonoBehaviour<StageManager>.Instance._soldiers[i]) {
                 SingletonMonoBehaviour<StageManager>.Instance._soldiers[i].SetAnimationSpeed(_bossIce, true);
@@ -108,7 +107,6 @@ public class BossSkillManager : SingletonMonoBehaviour<BossSkillManager> {
         _bossMeat = 1f;
         _bossPower = 1f;
         it = SingletonMonoBehaviour<StageManager>.Instance._currentWolf.Values.GetEnumerator();
-        wolf = null;
         while (it.MoveNext()) {
             wolf = (CWolf)it.Current;
             if (!wolf._isBoss)
@@ -132,7 +130,6 @@ public class BossSkillManager : SingletonMonoBehaviour<BossSkillManager> {
         }
         _bossMeat = 1f;
         it = SingletonMonoBehaviour<StageManager>.Instance._currentWolf.Values.GetEnumerator();
-        wolf = null;
         while (it.MoveNext()) {
             wolf = (CWolf)it.Current;
             if (!wolf._isBoss)
@@ -155,7 +152,6 @@ public class BossSkillManager : SingletonMonoBehaviour<BossSkillManager> {
             yield return null;
         }
         it = SingletonMonoBehaviour<StageManager>.Instance._currentWolf.Values.GetEnumerator();
-        wolf = null;
         while (it.MoveNext()) {
             wolf = (CWolf)it.Current;
             if (!wolf._isBoss)
@@ -168,9 +164,8 @@ public class BossSkillManager : SingletonMonoBehaviour<BossSkillManager> {
             yield break;
         float fs = 1;
         int index = 0;
-        int count = 0;
 
-        count = SingletonMonoBehaviour<StageManager>.Instance._soldiers.Length;
+        int count = SingletonMonoBehaviour<StageManager>.Instance._soldiers.Length;
         for (int i = 0; i < count; i++) {
             if (null != SingletonMonoBehaviour<StageManager>.Instance._soldiers[i]) {
                 SingletonMonoBehaviour<StageManager>.Instance._soldiers[i].SwitchFireSkillDmg(true);
