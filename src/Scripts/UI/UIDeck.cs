@@ -95,7 +95,7 @@ public class UIDeck : SingletonMonoBehaviour<UIDeck>
     // the unit table of a category: the soldier slots share one
     private static string Table(CURRENT_SELECT select)
     {
-        return _tables[Math.Min(select.ToInt(), 3)];
+        return _tables[Math.Min(select.ToInt(), CURRENT_SELECT.SOLDIER1.ToInt())];
     }
 
     private void AddUnits(Dictionary<int, int> own, int equipId)
